@@ -59,8 +59,8 @@ namespace SELRIRA
         /// </summary>
         private int w_align;      // Word alignment for the last long segment after nested struct segment[20].
 
-        /// segment
-        
+        /// segment[20]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
         public PatternSegments[] segment;
 #pragma warning restore
     }
@@ -485,6 +485,16 @@ namespace SELRIRA
         ADAPTER_HWSIGNAL_CNTRL_OSFP_LPWn = 6,
         ADAPTER_HWSIGNAL_CNTRL_OSFP_RSTn = 7,
     }
+
+    /// <summary>
+    /// The adapter kinds whose signals ADAPTER_HWSIGNAL_CNTRL names, in the same order.
+    /// </summary>
+    public enum ADAPTER_TYPE : int
+    {
+        ADAPTER_TYPE_QDD = 0,
+        ADAPTER_TYPE_QSFP = 1,
+        ADAPTER_TYPE_OSFP = 2,
+    }
     /// <summary>
     /// Mirrors BERTMGR_AFETRIM_OPT with the same numbers; both must keep identical values if one
     /// changes.
@@ -640,6 +650,15 @@ namespace SELRIRA
         BERTMGR_PAM4 = 0,
         BERTMGR_NRZ = 1,
     }
+
+    /// <summary>
+    /// Mirrors BERTMGR_SIGMODULATION with the same numbers; PAM4 is 0.
+    /// </summary>
+    public enum SIGMODULATION : int
+    {
+        PAM4 = 0,
+        NRZ = 1,
+    }
     
     /// <summary>
     /// TAPSMODE in ConfigurationSettings uses this numbering; 3 taps is 0 and 7 taps is 1.
@@ -648,6 +667,15 @@ namespace SELRIRA
     {
         BERTMGR_3TAPS = 0,
         BERTMGR_7TAPS = 1,
+    }
+
+    /// <summary>
+    /// Mirrors BERTMGR_TAPSMODE with the same numbers; 3 taps is 0 and 7 taps is 1.
+    /// </summary>
+    public enum TAPSMODE : int
+    {
+        TAPS_3 = 0,
+        TAPS_7 = 1,
     }
     /// <summary>
     /// Stored as four-byte ints in the errorModes array, one per channel.
@@ -791,5 +819,264 @@ namespace SELRIRA
         [MarshalAs(UnmanagedType.I4)]
         public int tap_2;
     }
-	 
+
+    /// <summary>
+    /// Start-up parameters of an instance: the files to save the configuration, bathtub and eye
+    /// to, and whether eye and bathtub are saved (0 off).
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct InstanceParams /* Careful:  Matching A word_align */
+    {
+        /// char*
+        [MarshalAs(UnmanagedType.LPStr)]
+        public string saveConfig;
+
+        /// char*
+        [MarshalAs(UnmanagedType.LPStr)]
+        public string saveBathtub;
+
+        /// char*
+        [MarshalAs(UnmanagedType.LPStr)]
+        public string saveEye;
+
+        /// int
+        [MarshalAs(UnmanagedType.I4)]
+        public int saveEyeEnable;
+
+        /// int
+        [MarshalAs(UnmanagedType.I4)]
+        public int saveBathtubEnable;
+    }
+
+    /// <summary>
+    /// A TX or RX pattern of one channel; four-byte pattern, one-byte invert, eight bytes in all.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct PatternConfig /* Careful:  Matching A word_align */
+    {
+        /// SELRIRA::BERTMGR_PATTERNTYPE->int
+        [MarshalAs(UnmanagedType.I4)]
+        public BERTMGR_PATTERNTYPE pattern;
+
+        /// bool->unsigned char
+        [MarshalAs(UnmanagedType.I1)]
+        public bool invert;
+    }
+
+    /// <summary>
+    /// Numbered as PATTERN: PRBS7 is 0 and the user pattern takes PATTERN_USER_bit0's 9.
+    /// </summary>
+    public enum BERTMGR_PATTERNTYPE : int
+    {
+        BERTMGR_PRBS7 = 0,
+        BERTMGR_USERDEFINED = 9,
+    }
+
+    /// <summary>
+    /// 0 turns FEC off; any other mode sets ConfigurationSettings.FEC.
+    /// </summary>
+    public enum BERTMGR_FECMODE : int
+    {
+        BERTMGR_FECDISABLED = 0,
+        BERTMGR_400G_KP8_TO_KP4 = 1,
+    }
+
+    public enum BERTMGR_DSPMODE : int
+    {
+        BERTMGR_DSP_MODE_SLC1 = 0,
+    }
+
+    /// <summary>
+    /// Bit error counts of one reading, one entry per channel 0 to 7. Interval values cover the
+    /// time since the previous reading, accumulated and realtime values the time since startBER.
+    /// MSB and LSB count the errors of the two bits of a PAM4 symbol.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct BERData /* Careful:  Matching A word_align */
+    {
+        /// bool->unsigned char
+        [MarshalAs(UnmanagedType.I1)]
+        public bool enabled;
+
+        /// bool[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.I1)]
+        public bool[] enabledChannels;
+
+        /// bool[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.I1)]
+        public bool[] lockedChannels;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] Time;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] BitCount;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] ErrorCount_MSB;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] ErrorCount_LSB;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] ErrorCount;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedErrorCount_MSB;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_MSB_Interval;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_MSB_Realtime;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedErrorCount_LSB;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_LSB_Interval;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_LSB_Realtime;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedErrorCount;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_Interval;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] BER_Realtime;
+    }
+
+    /// <summary>
+    /// Symbol errors of one FEC link: how many symbols the interval held, and the share of
+    /// codewords with k symbol errors, k = 0 to 15, over the interval and since startBER.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct SERData /* Careful:  Matching A word_align */
+    {
+        /// unsigned long long
+        [MarshalAs(UnmanagedType.U8)]
+        public ulong nSymbols;
+
+        /// double[16]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16, ArraySubType = UnmanagedType.R8)]
+        public double[] InstantSER;
+
+        /// double[16]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16, ArraySubType = UnmanagedType.R8)]
+        public double[] AccumulatedSER;
+    }
+
+    /// <summary>
+    /// FEC counts of one reading, one entry per link 0 to 7; interval and accumulated as in
+    /// BERData.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct FECData /* Careful:  Matching A word_align */
+    {
+        /// bool->unsigned char
+        [MarshalAs(UnmanagedType.I1)]
+        public bool enabled;
+
+        /// bool[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.I1)]
+        public bool[] enabledLinks;
+
+        /// bool[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.I1)]
+        public bool[] lockedLinks;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] Time;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] BitCount;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] FEC_CorrectedBitCount_Interval;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] FEC_CW_UnCorrectedCount_Interval;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] FEC_CW_CorrectedCount_Interval;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] FEC_CW_ProcessedCount_Interval;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] FEC_CW_UncorrectedErrorRate_Interval;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedFEC_CW_UnCorrectedCount;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedFEC_CW_CorrectedCount;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] AccumulatedFEC_CW_ProcessedCount;
+
+        /// double[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.R8)]
+        public double[] AccumulatedFEC_CW_UncorrectedErrorRate;
+
+        /// SELRIRA::SERData[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public SERData[] SER;
+
+        /// unsigned long long[8]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8, ArraySubType = UnmanagedType.U8)]
+        public ulong[] TotalBitCount;
+    }
+
+    /// <summary>
+    /// One BER reading: the channels' bit errors, then the FEC links' counts.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct MeasurementsData /* Careful:  Matching A word_align */
+    {
+        /// SELRIRA::BERData
+        public BERData berData;
+
+        /// SELRIRA::FECData
+        public FECData realFECData_4044;
+    }
+
+    /// <summary>
+    /// Histogram of one channel's received amplitudes; getHistogramData fills as many bins as the
+    /// width it is given, at most 64.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 4)]
+    public struct HistogramData /* Careful:  Matching A word_align */
+    {
+        /// unsigned int[64]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 64, ArraySubType = UnmanagedType.U4)]
+        public uint[] bins;
+    }
 }
