@@ -14,7 +14,7 @@ namespace SELRIRA {
             try {
                 //Open connection on specific IP address
                 UInt32 chMask = 8;
-                string ipAddress = "172.16.229.220";
+                string ipAddress = args.Length > 0 ? args[0] : "172.16.229.220";
                 Console.WriteLine("mlbertmgr_openConnection status: " + bertmgr.mlbertmgr_openConnection(ipAddress).ToString());
 
                 //Initialize the instance and select whether to load the existing values or to use only the default values
