@@ -220,8 +220,7 @@ namespace SELRIRA {
                     Console.WriteLine("\tBER_LSB_Interval  :" + measuredData[dataCount - 1].berData.BER_LSB_Interval[i].ToString());
                     Console.WriteLine("\tBER_LSB_Realtime  :" + measuredData[dataCount - 1].berData.BER_LSB_Realtime[i].ToString());
                     Console.WriteLine("\tAccumulatedErrorCount  :" + measuredData[dataCount - 1].berData.AccumulatedErrorCount[i].ToString());
-                    // The label says BER_MSB_Interval but the value printed is ErrorCount.
-                    Console.WriteLine("\tBER_MSB_Interval : " + measuredData[dataCount - 1].berData.ErrorCount[i].ToString());
+                    Console.WriteLine("\tBER Interval : " + measuredData[dataCount - 1].berData.BER_Interval[i].ToString());
                     Console.WriteLine("\tBER Realtime : " + measuredData[dataCount - 1].berData.BER_Realtime[i].ToString());
                 }
                 bertmgr.mlbertmgr_stopBER();
@@ -273,8 +272,7 @@ namespace SELRIRA {
                     Console.WriteLine("\tInstantSER: " + measuredData[dataCount - 1].realFECData_4044.SER[i].InstantSER[0].ToString());
                     Console.WriteLine("\tAccumulatedSER: " + measuredData[dataCount - 1].realFECData_4044.SER[i].AccumulatedSER[0].ToString());
                     
-                    // The label says BER_MSB_Interval but the value printed is TotalBitCount.
-                    Console.WriteLine("\tBER_MSB_Interval: " + measuredData[dataCount - 1].realFECData_4044.TotalBitCount[i].ToString());
+                    Console.WriteLine("\tTotal Bit Count: " + measuredData[dataCount - 1].realFECData_4044.TotalBitCount[i].ToString());
                 }
                 bertmgr.mlbertmgr_stopBER();
                 
@@ -377,8 +375,7 @@ namespace SELRIRA {
                 Console.WriteLine("RX_LOL:  " + ((ushort)transOutcome[27]).ToString());
                 Console.WriteLine("RXPOWER_HA:  " + ((ushort)transOutcome[28]).ToString());
                 Console.WriteLine("RXPOWER_LA:  " + ((ushort)transOutcome[29]).ToString());
-                // Indexes 30 and 31 are both labelled RXPOWER_LW.
-                Console.WriteLine("RXPOWER_LW:  " + ((ushort)transOutcome[30]).ToString());
+                Console.WriteLine("RXPOWER_HW:  " + ((ushort)transOutcome[30]).ToString());
                 Console.WriteLine("RXPOWER_LW:  " + ((ushort)transOutcome[31]).ToString());
                 // Optical power is in steps of 0.1 µW; a raw 10000 prints as 1 mW.
                 Console.WriteLine("TX0:  " + ((double)transOutcome[32] / 10000).ToString() + "mW");
