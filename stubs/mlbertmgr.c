@@ -86,7 +86,7 @@ typedef struct { uint32_t bins[64]; } HistogramData;
 
 typedef struct {
     bool connected; uint32_t address; ConfigurationSettings cfg; int monitors; int monitorDivider;
-    bool berRunning, berEnabled; uint16_t berChannels, fecLinks; double berStart, lastRead;
+    bool berRunning, berEnabled; uint16_t berChannels; double berStart, lastRead;
     uint64_t accBits[8], accErrors[8], accMsb[8], accLsb[8], accCodewords[8], accUncorrected[8];
     bool noiseStatus, noiseEnabled[8]; double noiseLinerate, noiseBurstRate[8];
     int noiseAmplitude_mV[8], noiseLevel[8]; PatternConfig noisePattern[8];
@@ -420,7 +420,7 @@ static void measure(Instance *in, MeasurementsData *m)
 {
     double t = now();
     uint64_t bits = (uint64_t)(bits_per_second(in) * (t - in->lastRead));
-    bool fec = in->cfg.FEC && in->fecLinks;
+    bool fec = in->cfg.FEC && in->cfg.FECLinks;
     BERData *b = &m->berData;
     FECData *f = &m->realFECData_4044;
     memset(m, 0, sizeof *m);
@@ -451,7 +451,7 @@ static void measure(Instance *in, MeasurementsData *m)
         b->BER_Realtime[ch] = ratio(in->accErrors[ch], in->accBits[ch]);
         b->BER_MSB_Realtime[ch] = ratio(2 * in->accMsb[ch], in->accBits[ch]);
         b->BER_LSB_Realtime[ch] = ratio(2 * in->accLsb[ch], in->accBits[ch]);
-        if (!fec || !(in->fecLinks & (1 << ch))) continue;
+        if (!fec || !(in->cfg.FECLinks & (1 << ch))) continue;
         uint64_t codewords = bits / CODEWORD_BITS, uncorrected = lock ? 0 : codewords;
         in->accCodewords[ch] += codewords;
         in->accUncorrected[ch] += uncorrected;
@@ -498,8 +498,7 @@ int mlbertmgr_getHistogramData(Instance *in, uint16_t width, HistogramData *data
 int mlbertmgr_configureFECLinks(Instance *in, uint16_t links, bool enable)
 {
     CHECK(in, 0);
-    in->fecLinks = enable ? in->fecLinks | links : in->fecLinks & ~links;
-    in->cfg.FECLinks = in->fecLinks;
+    in->cfg.FECLinks = enable ? in->cfg.FECLinks | links : in->cfg.FECLinks & ~links;
     return OK;
 }
 
