@@ -197,12 +197,12 @@ namespace SELRIRA {
                 Thread.Sleep(350);
                 bertmgr.mlbertmgr_startBER(berEnabledCh, isEnabled);
                 Console.WriteLine("start BER ");
+                // Waits four seconds, as the FEC step does, so that the board has BER data to
+                // give; the newest record sits at index dataCount - 1.
+                Thread.Sleep(4000);
                 dataCount = bertmgr.mlbertmgr_getAvailableBERData(ref measuredData);
                 Console.WriteLine("mlbertmgr_getAvailableBERData Data Count: " + dataCount.ToString());
                 Console.WriteLine("Measured BER Data : ");
-                // The newest record sits at index dataCount - 1; if the call returns zero records
-                // this index is -1 and throws, which the catch below prints before the connection
-                // is closed.
                 Console.WriteLine("\tIs BER Enabled : " + measuredData[dataCount - 1].berData.enabled.ToString());
                 for(int i = 0; i < 8; i++) {
                     Console.WriteLine("channel: " + i.ToString());

@@ -473,10 +473,10 @@ static void measure(Instance *in, MeasurementsData *m)
     }
 }
 
-/* One reading is ready whenever BER runs: the counts since the previous one. */
+/* A reading is ready once BER has run a second since the previous one: the counts since then. */
 int mlbertmgr_getAvailableBERData(Instance *in, MeasurementsData *data, int length)
 {
-    if (check(in, 0) != OK || !in->berRunning || length < 1) return 0;
+    if (check(in, 0) != OK || !in->berRunning || length < 1 || now() - in->lastRead < 1) return 0;
     measure(in, &data[0]);
     return 1;
 }

@@ -186,6 +186,7 @@ namespace SELRIRA.Tests
             var bertmgr = new mlbertmgr();
             Assert.Equal(0, bertmgr.mlbertmgr_openConnection("127.0.0.1"));
             bertmgr.mlbertmgr_startBER(0xFF, true);
+            System.Threading.Thread.Sleep(1000);
             var none = new MeasurementsData[0];
             Assert.Equal(0, bertmgr.mlbertmgr_getAvailableBERData(ref none));
             bertmgr.mlbertmgr_destroyInstance();
