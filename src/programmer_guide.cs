@@ -140,10 +140,8 @@ namespace SELRIRA {
                 //Take a single instant top board temperature measurement
                 bool monitorFlag = true;
                 Console.WriteLine("mlbertmgr_enableMonitorFlag status:" + bertmgr.mlbertmgr_enableMonitorFlag(monFlags, monitorFlag).ToString());
-                Console.WriteLine("mlbertmgr_singleReadMonitor status:" + bertmgr.mlbertmgr_singleReadMonitor(monFlags, ref monitorOutcome).ToString());
-                // The monitor flag stays on for 350 ms after the single read before it is turned
-                // off again.
                 Thread.Sleep(350);
+                Console.WriteLine("mlbertmgr_singleReadMonitor status:" + bertmgr.mlbertmgr_singleReadMonitor(monFlags, ref monitorOutcome).ToString());
                 monitorFlag = false;
                 Console.WriteLine("mlbertmgr_enableMonitorFlag status:" + bertmgr.mlbertmgr_enableMonitorFlag(monFlags, monitorFlag).ToString());
                 // Take piped monitor, especially useful for BER measurement and CDR fine delay locking
