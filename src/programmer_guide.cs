@@ -30,8 +30,7 @@ namespace SELRIRA {
                 bertmgr.mlbertmgr_enableMonitor(0);
 
                 //Read Board Info 
-                Board_Info _board_Info;
-                _board_Info = new Board_Info();
+                Board_Info _board_Info = new Board_Info();
                 Console.WriteLine("mlbertmgr_getInfo status: " + bertmgr.mlbertmgr_getInfo(ref _board_Info).ToString());
                 Console.WriteLine("Board Info is:");
                 Console.WriteLine("\tboardID: " + _board_Info.boardID.ToString());
@@ -128,8 +127,7 @@ namespace SELRIRA {
                     Console.WriteLine("Tx Status: " + i.ToString() + " " + isEnabled.ToString());
                 }
 
-                ConfigurationSettings _ConfigurationSettings;
-                _ConfigurationSettings =  new ConfigurationSettings();
+                ConfigurationSettings _ConfigurationSettings = new ConfigurationSettings();
                 Console.WriteLine("mlbertmgr_getActiveConfig status: " + bertmgr.mlbertmgr_getActiveConfig(ref _ConfigurationSettings).ToString());
                 Console.WriteLine("linerate: " + _ConfigurationSettings.linerate.ToString());
 
@@ -427,8 +425,7 @@ namespace SELRIRA {
                 Console.WriteLine("RX15:  " + ((double)transOutcome[79] / 10000).ToString() + "mW");
 
                 //Noise configuration                
-                bool isStatusEnabled = false;
-                isStatusEnabled = true;
+                bool isStatusEnabled = true;
                 flag = false;
                 Console.WriteLine("mlbertmgr_setNoiseStatus status: " + bertmgr.mlbertmgr_setNoiseStatus(isStatusEnabled).ToString()); 
                 //Set Linerate
