@@ -71,7 +71,7 @@ namespace SELRIRA {
                 BERTMGR_CDRDIVIDER cdiv = BERTMGR_CDRDIVIDER.BERTMGR_CDR_DIV64;
                 Console.WriteLine("Monitor devider status " + bertmgr.mlbertmgr_setMonitorDivider(mdiv, flag).ToString());
 
-                BERTMGR_SIGMODULATION bdr = BERTMGR_SIGMODULATION.BERTMGR_NRZ;
+                BERTMGR_SIGMODULATION eyeMode = BERTMGR_SIGMODULATION.BERTMGR_NRZ;
                 BERTMGR_TAPSMODE tapsmode = BERTMGR_TAPSMODE.BERTMGR_3TAPS;
                 double lr = 26.5625;
                 PatternConfig txPat = new PatternConfig();
@@ -88,7 +88,7 @@ namespace SELRIRA {
                 //Set linerate
                 Console.WriteLine("mlbertmgr_setLinerate status: " + bertmgr.mlbertmgr_setLinerate(lr, flag).ToString());
                 //Set signal modulation
-                Console.WriteLine("mlbertmgr_setEyeMode status: " + bertmgr.mlbertmgr_setEyeMode(bdr, flag).ToString());
+                Console.WriteLine("mlbertmgr_setEyeMode status: " + bertmgr.mlbertmgr_setEyeMode(eyeMode, flag).ToString());
                 flag = true;
                 //Set TX/RX Equalization taps
                 Console.WriteLine("mlbertmgr_setTapsMode status: " + bertmgr.mlbertmgr_setTapsMode(tapsmode, flag).ToString());
