@@ -206,7 +206,7 @@ namespace SELRIRA
         public bool calIsValid; // Calibration Validity flag      
 
         /// <summary>
-        /// Embedded inline, not by pointer, so its sixteen bytes at four-byte packing sit directly
+        /// Embedded inline, not by pointer, so its twelve bytes at four-byte packing sit directly
         /// between calIsValid and ShallowLoopback in the native layout.
         /// </summary>
         public NoiseSettings NoiseSettings; // Structure of NoiseSettings
